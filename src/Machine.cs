@@ -1,0 +1,27 @@
+namespace ZenvaVel.Analysis.SessionFile
+{
+	/// <summary>
+	/// Machine data read in place from the mapped session file.
+	/// </summary>
+	public unsafe class Machine : ManagedWrapper
+	{
+		sessionFile.Machine *m_unmanagedMachine;
+
+        public override long Id
+        {
+            get
+            {
+                return (long)m_unmanagedMachine;
+            }
+        }
+
+        public uint ProcessorSpeedMhz
+        {
+            get
+            {
+                return m_unmanagedMachine->ProcessorSpeedMhz;
+            }
+        }
+
+    }
+}

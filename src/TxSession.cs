@@ -1,0 +1,21 @@
+namespace ZenvaVel.Analysis.SessionFile
+{
+	/// <summary>
+	/// Placeholder wrapper; its only member returns a fixed value.
+	/// </summary>
+	public unsafe class TxSession : ManagedWrapper
+	{
+        sessionFile.TxSession *ts;
+
+        public override long Id
+        {
+            get{return (long)ts;}
+        }
+
+        public int something
+        {
+            get{return 1;}
+        }
+
+	}
+}
