@@ -8,6 +8,11 @@ namespace ZenvaVel.Analysis.SessionFile
     {
         unsafe sessionFile.AllocationData* ad;
 
+        public unsafe AllocationData(sessionFile.AllocationData* p)
+        {
+            ad = p;
+        }
+
         override public unsafe long Id
         {
             get

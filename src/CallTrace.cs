@@ -7,6 +7,11 @@ namespace ZenvaVel.Analysis.SessionFile
     {
         unsafe sessionFile.CallTrace* wrappedCallTrace;
 
+        public unsafe CallTrace(sessionFile.CallTrace* p)
+        {
+            wrappedCallTrace = p;
+        }
+
         override public unsafe long Id
         {
             get

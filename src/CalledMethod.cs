@@ -6,6 +6,11 @@ namespace ZenvaVel.Analysis.SessionFile
     public class CalledMethod : ManagedWrapper
     {
         unsafe sessionFile.CalledMethod* cm;
+
+        public unsafe CalledMethod(sessionFile.CalledMethod* p)
+        {
+            cm = p;
+        }
         override public unsafe long Id {
                     get {
                         return (long)(cm);

@@ -8,6 +8,11 @@ namespace ZenvaVel.Analysis.SessionFile
     public class ClassMetaData : ManagedWrapper
     {
         unsafe sessionFile.ClassMetaData* cmd;
+
+        public unsafe ClassMetaData(sessionFile.ClassMetaData* p)
+        {
+            cmd = p;
+        }
         override public unsafe long Id
         {
             get

@@ -10,6 +10,11 @@ namespace ZenvaVel.Analysis.SessionFile
     {
         private unsafe sessionFile.Instance* inst;
 
+        public unsafe Instance(sessionFile.Instance* p)
+        {
+            inst = p;
+        }
+
         override public unsafe long Id
         {
             get

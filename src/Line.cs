@@ -7,6 +7,11 @@ namespace ZenvaVel.Analysis.SessionFile
     {
 
         unsafe sessionFile.Line* wrappedLine;
+
+        public unsafe Line(sessionFile.Line* p)
+        {
+            wrappedLine = p;
+        }
          
         override public unsafe long Id
         {

@@ -15,6 +15,11 @@ namespace ZenvaVel.Analysis.SessionFile
 		/// </summary>
 		private unsafe sessionFile.LinePerformanceData* mpd;
 
+		public unsafe LinePerformanceData(sessionFile.LinePerformanceData* p)
+		{
+			mpd = p;
+		}
+
 		/// <summary>
 		/// The identity is the native record's address. Two wrappers over the same record compare
 		/// equal, and the value is meaningful only while that memory stays mapped.

@@ -7,6 +7,11 @@ namespace ZenvaVel.Analysis.SessionFile
 	{
 		sessionFile.Machine *m_unmanagedMachine;
 
+		public Machine(sessionFile.Machine* p)
+		{
+			m_unmanagedMachine = p;
+		}
+
         public override long Id
         {
             get

@@ -52,5 +52,19 @@ namespace ZenvaVel.Analysis.SessionFile
             if (disposed)
                 throw new Exception("Do not call a method after Disposing");
 		}
+
+		public unsafe IEnumerator GetEnumerator()
+		{
+			CheckDisposed();
+			return new ManagedEnumeratorImpl(enumerableBase->GetEnumerator(enumerableBase));
+		}
+
+		/// <summary>
+		/// Frees the native enumerable with the same delete that SessionFileWrapper uses.
+		/// </summary>
+		unsafe void Deallocate(sessionFile.EnumerableBase *_eb)
+		{
+			NativeMethods.delete(_eb);
+		}
 	}
 }

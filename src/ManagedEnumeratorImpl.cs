@@ -54,5 +54,37 @@ namespace ZenvaVel.Analysis.SessionFile
             if (disposed)
                 throw new Exception("Do not call a method after Disposing");
 		}
+
+		public unsafe bool MoveNext()
+		{
+			CheckDisposed();
+			return enumeratorBase->MoveNext(enumeratorBase) != 0;
+		}
+
+		/// <summary>
+		/// The current record's address, as the Id that a caller wraps.
+		/// </summary>
+		public unsafe object Current
+		{
+			get
+			{
+				CheckDisposed();
+				return (long)enumeratorBase->Current(enumeratorBase);
+			}
+		}
+
+		/// <summary>
+		/// Not guarded by CheckDisposed: Dispose calls it after setting disposed.
+		/// </summary>
+		public unsafe void Reset()
+		{
+			enumeratorBase->Reset(enumeratorBase);
+		}
+
+		unsafe void DestructAndDeallocate(sessionFile.EnumeratorBase *_eb)
+		{
+			_eb->Destruct(_eb);
+			NativeMethods.delete(_eb);
+		}
 	}
 }

@@ -7,6 +7,11 @@ namespace ZenvaVel.Analysis.SessionFile
 	{
 		sessionFile.MemorySession *ms;
 
+		public MemorySession(sessionFile.MemorySession* p)
+		{
+			ms = p;
+		}
+
 		public override long Id{get{return (long)ms;}}
 
 		public long UserBytes

@@ -26,6 +26,11 @@ namespace ZenvaVel.Analysis.SessionFile
 
 		protected sessionFile.MethodContainer *mc;
 
+		public MethodContainer(sessionFile.MethodContainer* p)
+		{
+			mc = p;
+		}
+
 		public override long Id{get{return (long)mc;}}
 
 		public ContainerType Type

@@ -10,6 +10,11 @@ public unsafe class MethodMetaData : ManagedWrapper
     {
         sessionFile.MethodMetaData* mmd;
 
+        public MethodMetaData(sessionFile.MethodMetaData* p)
+        {
+            mmd = p;
+        }
+
         /// <summary>
         /// The native record's address doubles as its identity, so two wrappers over the same
         /// record compare equal by Id.
@@ -136,6 +141,11 @@ public unsafe class MethodMetaData : ManagedWrapper
     {
         sessionFile.SourceLocation* wrappedSourceLocation;
 
+        public SourceLocation(sessionFile.SourceLocation* p)
+        {
+            wrappedSourceLocation = p;
+        }
+
         public override long Id{get{return (long)wrappedSourceLocation;}}
 
         public Line Line
@@ -154,6 +164,11 @@ public unsafe class MethodMetaData : ManagedWrapper
     public unsafe partial class AdvisorCallTrace : ManagedWrapper
     {
         sessionFile.AdvisorCallTrace* m_unmanagedAdvisorCallTrace;
+
+        public AdvisorCallTrace(sessionFile.AdvisorCallTrace* p)
+        {
+            m_unmanagedAdvisorCallTrace = p;
+        }
 
         public MethodPerformanceData CallTracePerformanceData
         {

@@ -15,6 +15,11 @@ namespace ZenvaVel.Analysis.SessionFile
 		/// </summary>
 		private unsafe sessionFile.MethodPerformanceData* mpd;
 
+		public unsafe MethodPerformanceData(sessionFile.MethodPerformanceData* p)
+		{
+			mpd = p;
+		}
+
 		/// <summary>
 		/// The identity is the native record's address, so it is stable only while the session
 		/// memory stays loaded.
@@ -95,7 +100,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		}
 
 		/// <summary>
-		/// Metric indices passed to SessionFileNative: 0 disk read, 1 disk write, 2 network read, 3
+		/// Metric indices passed to Module1.GetPrimaryMetric and GetSecondaryMetric: 0 disk read, 1 disk write, 2 network read, 3
 		/// network write, 4 lock. These follow the same order as the slots of a line reporting
 		/// block. Changing an index changes which counter every dependent property reports.
 		/// </summary>
@@ -103,9 +108,9 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				// GetIOMetric returns the exclusive figures, and a null result means the metric
+				// GetPrimaryMetric returns the exclusive figures, and a null result means the metric
 				// was not recorded.
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				// A missing metric reads as 0, so callers cannot tell "not recorded" from
@@ -128,10 +133,10 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				// GetIOMetricWithChildren returns the inclusive figures for the same index. It may
+				// GetSecondaryMetric returns the inclusive figures for the same index. It may
 				// return null even when the exclusive metric exists, and then the property reports
 				// 0.
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -151,7 +156,7 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				// Index 1 selects the disk write metric.
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -170,7 +175,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -189,7 +194,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -209,7 +214,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -228,7 +233,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -247,7 +252,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -266,7 +271,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -286,7 +291,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -305,7 +310,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -324,7 +329,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -343,7 +348,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -363,7 +368,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 0);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -382,7 +387,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -401,7 +406,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 1);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -421,7 +426,7 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				// Index 2 selects the network read metric.
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -440,7 +445,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -460,7 +465,7 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				// Index 3 selects the network write metric.
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -479,7 +484,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -498,7 +503,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -517,7 +522,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -536,7 +541,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -555,7 +560,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -574,7 +579,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -593,7 +598,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -612,7 +617,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -631,7 +636,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -650,7 +655,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -669,7 +674,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 2);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -688,7 +693,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -707,7 +712,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 3);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -730,7 +735,7 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				// Index 4 selects the lock metric.
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 4);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 4);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -749,7 +754,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 4);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 4);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -768,7 +773,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 4);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 4);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -787,7 +792,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 4);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 4);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -806,7 +811,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetric(this.mpd, 4);
+				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 4);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)
@@ -825,7 +830,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				sessionFile.IOMetric* io_Metric = SessionFileNative.GetIOMetricWithChildren(this.mpd, 4);
+				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 4);
 				bool flag = io_Metric == null;
 				long result;
 				if (flag)

@@ -5,7 +5,6 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
-using Microsoft.VisualC;
 
 internal unsafe partial class Module1
 {
@@ -45,407 +44,450 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static int lockReferenceCount;
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.ce* NarrowStringConstruct(std.ce* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.ce* NarrowStringConstruct(std.ce* self, sbyte* text);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.ce* NarrowStringConstruct(std.ce* self, std.ce* other);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void NarrowStringDestroy(std.ce* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.ce* NarrowStringAssign(std.ce* self, sbyte* text);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern sbyte* NarrowStringCStr(std.ce* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringConstruct(std.cf* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringConstruct(std.cf* self, char* text);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void WideStringDestroy(std.cf* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringCopy(std.cf* self, std.cf* other);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringAssign(std.cf* self, char* text);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern char* WideStringCStr(std.cf* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint WideStringLength(std.cf* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint WideStringFind(std.cf* self, char* text, uint offset);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringSubstring(std.cf* self, std.cf* result, uint offset, uint count);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* @new(uint size);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* LocalFree(void* memory);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("advapi32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int RegCloseKey(HKEY__* key);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int __CxxQueryExceptionSize();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int __CxxDetectRethrow(void* exceptionPointers);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int CloseHandle(void* handle);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int wcscpy_s(char* destination, uint size, char* source);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void OutputDebugStringA(sbyte* text);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void DeleteCriticalSection(_RTL_CRITICAL_SECTION* section);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int GetFileTime(void* file, _FILETIME* creationTime, _FILETIME* lastAccessTime, _FILETIME* lastWriteTime);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int strcat_s(sbyte* destination, uint size, sbyte* source);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int _vsnwprintf_s(char* buffer, uint size, uint count, char* format, sbyte* arguments);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int wcscat_s(char* destination, uint size, char* source);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void _CxxThrowException(void* exceptionObject, _s__ThrowInfo* throwInfo);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern _ldiv_t ldiv(int numerator, int denominator);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("advapi32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int RegOpenKeyExW(HKEY__* key, char* subKey, uint options, uint access, HKEY__** result);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* CreateFileMappingW(void* file, _SECURITY_ATTRIBUTES* attributes, uint protect, uint maximumSizeHigh, uint maximumSizeLow, char* name);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void EnterCriticalSection(_RTL_CRITICAL_SECTION* section);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void __CxxUnregisterExceptionObject(void* exceptionObject, int state);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void delete(void* memory);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint GetLastError();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int __CxxExceptionFilter(void* exceptionPointers, void* type, int adjectives, void* buildObject);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void DeleteArray(void* memory);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* CreateFileW(char* fileName, uint access, uint shareMode, _SECURITY_ATTRIBUTES* attributes, uint creationDisposition, uint flags, void* templateFile);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void _invalid_parameter_noinfo();
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void LeaveCriticalSection(_RTL_CRITICAL_SECTION* section);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint FormatMessageW(uint flags, void* source, uint messageId, uint languageId, char* buffer, uint size, sbyte** arguments);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("advapi32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int RegQueryValueExW(HKEY__* key, char* valueName, uint* reserved, uint* type, byte* data, uint* dataSize);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void InitializeCriticalSection(_RTL_CRITICAL_SECTION* section);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint FormatMessageA(uint flags, void* source, uint messageId, uint languageId, sbyte* buffer, uint size, sbyte** arguments);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int __CxxRegisterExceptionObject(void* exceptionPointers, void* frameInfo);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void OutputDebugStringW(char* text);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* malloc(uint size);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int SetEnvironmentVariableW(char* name, char* value);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void free(void* memory);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int _vsnprintf_s(sbyte* buffer, uint size, uint count, sbyte* format, sbyte* arguments);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* MapViewOfFileEx(void* mapping, uint access, uint offsetHigh, uint offsetLow, uint bytesToMap, void* baseAddress);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int _wtoi(char* text);
 
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [MethodImpl(MethodImplOptions.PreserveSig)]
     public static extern void* NewArray(uint size);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint VirtualQuery(void* address, _MEMORY_BASIC_INFORMATION* buffer, uint length);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int UnmapViewOfFile(void* baseAddress);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringConcat(std.cf* result, std.cf* left, char* right);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.cf* WideStringConcat(std.cf* result, std.cf* left, std.cf* right);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.exception* ExceptionConstruct(std.exception* self, std.exception* other);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.exception* ExceptionConstruct(std.exception* self, sbyte** message, int noCopy);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.exception* ExceptionConstruct(std.exception* self, sbyte** message);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern std.exception* ExceptionConstruct(std.exception* self);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void ExceptionDestroy(std.exception* self);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint GetEnvironmentVariableW(char* name, char* buffer, uint size);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int memmove_s(void* destination, uint destinationSize, void* source, uint count);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void abort();
 
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [MethodImpl(MethodImplOptions.PreserveSig)]
     public static extern void* _getFiberPtrId();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void _amsg_exit(int code);
 
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [MethodImpl(MethodImplOptions.PreserveSig)]
     public static extern void __security_init_cookie();
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("kernel32", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void Sleep(uint milliseconds);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void ThrowModuleLoadException(string message, Exception innerException);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void ThrowModuleLoadException(string message);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void ThrowNestedModuleLoadException();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void ThrowCleanupException(Exception innerException, Exception nestedException);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void RegisterDomainUnload(EventHandler handler);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void _cexit();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void terminate();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* _encode_pointer(void* pointer);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* _decode_pointer(void* pointer);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void* _encoded_null();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern std.cf* act(std.cf* self, uint position, uint length, char* text);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool acy(char* valueName, char* buf, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool ade();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool adf();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern db* afl(db* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern dc* afn(dc* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern fo* alu(fo* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hd* aoa(hd* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern he* aoe(he* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hf* aoi(hf* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hg* aom(hg* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hh* aoq(hh* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hi* aou(hi* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hj* aoy(hj* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hk* apc(hk* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hl* apg(hl* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern hm* apk(hm* self, int flags);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool bbf();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool bbg();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void bbi();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void bbw(d.LanguageSupport* support);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void bbz();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void bcl(object lockObject);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern object bcm();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void bcn();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern int _atexit_m(delegate*<void> function);
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void acc();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void _app_exit_callback();
+
+    [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern void _exit_callback();
 
     internal static uint GetEnvironmentVariable(char* lpName, char* lpBuffer, uint nSize)
     {

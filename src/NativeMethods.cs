@@ -4,28 +4,40 @@ public unsafe partial class NativeMethods
 {
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	[DllImport(@"Session.dll", EntryPoint="aep", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern bool CloseMappedFile(void *mappedFile );
+    public static bool CloseMappedFile(void *mappedFile )
+    {
+        return Module1.aep((nmpersist.MemoryMappedFile*)mappedFile);
+    }
 
-	[DllImport(@"Session.dll", EntryPoint="aea", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern sessionFile.MethodMetaData *LastMethodMetaData(void *callTrace );
+    public static sessionFile.MethodMetaData *LastMethodMetaData(void *callTrace )
+    {
+        return Module1.GetMethodMetaData((sessionFile.AdvisorCallTrace*)callTrace);
+    }
 
 	/// <summary>
 	/// Frees native memory allocated by the library; only pass objects it created.
 	/// </summary>
-	[DllImport(@"Session.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern void delete(void *memory );
+    public static void delete(void *memory )
+    {
+        Module1.delete(memory);
+    }
 
-	[DllImport(@"Session.dll", EntryPoint="aeb", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern long CalledFromLine(void *callTrace );
+    public static long CalledFromLine(void *callTrace )
+    {
+        return Module1.CalledFromLine((sessionFile.AdvisorCallTrace*)callTrace);
+    }
 
 	/// <summary>
 	/// Returns raw pointers into the mapped file; callers wrap them without null checks.
 	/// </summary>
-	[DllImport(@"Session.dll", EntryPoint="aed", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern sessionFile.Process *GetPrimaryProcess(void *session );
+    public static sessionFile.Process *GetPrimaryProcess(void *session )
+    {
+        return Module1.GetProcess((sessionFile.SessionFile*)session);
+    }
 
-	[DllImport(@"Session.dll", EntryPoint="aee", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-    public static extern sessionFile.Machine *GetPrimaryMachine(void *session );
+    public static sessionFile.Machine *GetPrimaryMachine(void *session )
+    {
+        return Module1.GetMachine((sessionFile.SessionFile*)session);
+    }
 
 }

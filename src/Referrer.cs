@@ -7,6 +7,11 @@ namespace ZenvaVel.Analysis.SessionFile
     {
         unsafe sessionFile.Referrer* @ref;
 
+        public unsafe Referrer(sessionFile.Referrer* p)
+        {
+            @ref = p;
+        }
+
         override public unsafe long Id
         {
             get

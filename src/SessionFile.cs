@@ -8,12 +8,16 @@ unsafe partial class NativeMethods {
 /// BOOL.
 /// </summary>
 [return: MarshalAs(UnmanagedType.I1)]
-[DllImport(@"Session.dll", EntryPoint="ady", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-public static extern bool MethodHasLeakData(void *methodMetaData );
+public static bool MethodHasLeakData(void *methodMetaData )
+{
+	return Module1.MethodHasLeakData((sessionFile.MethodMetaData*)methodMetaData);
+}
 
 [return: MarshalAs(UnmanagedType.I1)]
-[DllImport(@"Session.dll", EntryPoint="adz", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
-public static extern bool MethodHasLiveData(void *methodMetaData );
+public static bool MethodHasLiveData(void *methodMetaData )
+{
+	return Module1.MethodHasLiveData((sessionFile.MethodMetaData*)methodMetaData);
+}
 }
 namespace ZenvaVel.Analysis.SessionFile
 {
@@ -24,6 +28,11 @@ namespace ZenvaVel.Analysis.SessionFile
     {
 
         sessionFile.SessionFile* s;
+
+        public SessionFileManagedWrapper(sessionFile.SessionFile* session)
+        {
+            s = session;
+        }
 
         public override long Id
         {
@@ -214,7 +223,7 @@ namespace ZenvaVel.Analysis.SessionFile {
 	/// </summary>
 	public class SessionFileWrapper : System.IDisposable
 	{
-        unsafe melvotix.MemoryMappedFile *mmf;
+        unsafe nmpersist.MemoryMappedFile *mmf;
         unsafe sessionFile.SessionFile * sf;
         SessionFileManagedWrapper msf;
 
@@ -225,6 +234,29 @@ namespace ZenvaVel.Analysis.SessionFile {
             msf = null;
             // No finalizer work is needed until a file is mapped.
             System.GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Maps the file read-only and checks its header. A missing file throws with NotFound set;
+        /// a file that fails a check is closed again and throws with the reason.
+        /// </summary>
+        public unsafe void Open(string path)
+        {
+            fixed (char* p = path)
+            {
+                mmf = Module1.OpenMappedFile(p, 4, null);
+            }
+            if (mmf == null)
+                throw new InvalidSessionFileExceptionInternal("Session file not found: " + path, true, 0);
+            sessionFile.SessionFile* header = (sessionFile.SessionFile*)mmf->view;
+            int reason = header->Validate();
+            if (reason != 0)
+            {
+                Close();
+                throw new InvalidSessionFileExceptionInternal("Not a valid session file: " + path, false, reason);
+            }
+            sf = header;
+            msf = new SessionFileManagedWrapper(sf);
         }
 
         public unsafe bool Opened
@@ -253,7 +285,7 @@ namespace ZenvaVel.Analysis.SessionFile {
             //
             // Delete the unmanaged Memory Mapped File object
             //
-            melvotix.MemoryMappedFile* mmfs = mmf;
+            nmpersist.MemoryMappedFile* mmfs = mmf;
             if (mmfs != null)
             {
                 
@@ -279,7 +311,7 @@ namespace ZenvaVel.Analysis.SessionFile {
             //
             // Delete the unmanaged Memory Mapped File object
             //
-            melvotix.MemoryMappedFile* mmfs = mmf;
+            nmpersist.MemoryMappedFile* mmfs = mmf;
             if (mmfs != null)
             {
                 

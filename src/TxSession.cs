@@ -7,6 +7,11 @@ namespace ZenvaVel.Analysis.SessionFile
 	{
         sessionFile.TxSession *ts;
 
+        public TxSession(sessionFile.TxSession* p)
+        {
+            ts = p;
+        }
+
         public override long Id
         {
             get{return (long)ts;}
