@@ -36,7 +36,8 @@ namespace nmpersist
 
         public static implicit operator char*(in String s)
         {
-            fixed (String* self = &s) return s.RawVal == 0 ? null : (char*)((long)self + (int)s.RawVal);
+            // Laid out as a Pointer, so it resolves the same way.
+            fixed (String* self = &s) return (char*)((Pointer*)self)->Ptr;
         }
 
         public static bool operator ==(in String s, char* p) { return (char*)s == p; }
