@@ -103,8 +103,9 @@ namespace ZenvaVel.Analysis.SessionFile
 				// Slot +8 of the reporting block is the disk read metric.
 				byte* slot = metrics + 8;
 				// Each slot also holds an offset relative to the slot itself. For example, slot at
-				// address S holding 48 points to an IOMetric at S + 48.
-				long num2 = *((long*) slot);
+				// address S holding 48 points to an IOMetric at S + 48. Without a block there is no
+				// slot to read, and the metric counts as not recorded.
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				// A zero slot offset means this metric was not recorded, and the property then
 				// returns 0 instead of reading through it.
@@ -131,7 +132,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				// Slot +16 is the disk write metric.
 				byte* slot = metrics + 16;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -154,7 +155,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 8;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -178,7 +179,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 16;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -201,7 +202,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 8;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -225,7 +226,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 16;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -248,7 +249,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 8;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -272,7 +273,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 16;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -296,7 +297,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				// Slot +24 is the network read metric.
 				byte* slot = metrics + 24;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -320,7 +321,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				// Slot +32 is the network write metric.
 				byte* slot = metrics + 32;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -343,7 +344,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 24;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -366,7 +367,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 32;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -389,7 +390,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 24;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -412,7 +413,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 32;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -435,7 +436,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 24;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -458,7 +459,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 32;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -486,7 +487,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				// Slot +40 is the lock metric.
 				byte* slot = metrics + 40;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -509,7 +510,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 40;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{
@@ -532,7 +533,7 @@ namespace ZenvaVel.Analysis.SessionFile
 				long num = *((long*) reportingData);
 				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
 				byte* slot = metrics + 40;
-				long num2 = *((long*) slot);
+				long num2 = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				if (num2 != 0L)
 				{

@@ -177,8 +177,12 @@ public unsafe class MethodMetaData : ManagedWrapper
 
         public MethodMetaData LastMethodMetaData
         {
-            // Not null-checked: whatever pointer the native call returns is wrapped as is.
-            get { return new MethodMetaData(NativeMethods.LastMethodMetaData(m_unmanagedAdvisorCallTrace)); }
+            // Null when the last location has no method, rather than a wrapper around a null pointer.
+            get
+            {
+                sessionFile.MethodMetaData* last = NativeMethods.LastMethodMetaData(m_unmanagedAdvisorCallTrace);
+                return last == null ? null : new MethodMetaData(last);
+            }
         }
         
         public override long Id { get { return (long)m_unmanagedAdvisorCallTrace; } }
@@ -197,9 +201,12 @@ public unsafe class MethodMetaData : ManagedWrapper
 
         public string SourceFile
         {
-            // Dereferences the last method's container without a null check, so a method with no
-            // container fails here.
-            get { return new string(m_unmanagedAdvisorCallTrace->LastMethodMetaData()->pc->SourceName); }
+            // Null when the last location has no method, or that method has no container.
+            get
+            {
+                sessionFile.MethodMetaData* last = m_unmanagedAdvisorCallTrace->LastMethodMetaData();
+                return last == null || last->pc == null ? null : new string(last->pc->SourceName);
+            }
         }
 
         public long CalledFromLineNumber

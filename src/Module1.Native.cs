@@ -99,12 +99,12 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// The line the traced call was made from: the line of the source location before the last,
-    /// which is the caller's frame.
+    /// which is the caller's frame, or 0 when that location has no line.
     /// </summary>
     internal static long CalledFromLine(sessionFile.AdvisorCallTrace* trace)
     {
         sessionFile.SourceLocation* caller = aer(&trace->sourceLocations, trace->sourceLocations.Count - 2ul);
-        return caller->Line->sourceLine;
+        return caller->Line == null ? 0L : caller->Line->sourceLine;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -839,7 +839,7 @@ internal unsafe partial class Module1
         long locationOffset = *(long*)location;
         nint locationTarget = locationOffset == 0L ? 0 : (int)locationOffset + (nint)location;
         nint methodSlot = locationTarget + 88;
-        long methodOffset = *(long*)methodSlot;
+        long methodOffset = locationTarget == 0 ? 0L : *(long*)methodSlot;
         nint method = methodOffset == 0L ? 0 : (int)methodOffset + methodSlot;
         return (sessionFile.MethodMetaData*)method;
     }

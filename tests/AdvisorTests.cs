@@ -45,6 +45,29 @@ namespace ZenvaVel.Analysis.SessionFile.Tests
         }
 
         [Fact]
+        public void LocationsWithoutLineOrContainerGiveNoMethodSourceFileOrCallingLine()
+        {
+            using var w = new SessionFileWriter();
+            var m = w.New<sessionFile.MethodMetaData>();
+            w.Text(&m->nameOffset, "Orphan");
+            var orphan = w.New<sessionFile.Line>();
+            SessionFileWriter.Link(&orphan->methodMetaData, m);
+            var noContainer = w.New<sessionFile.AdvisorCallTrace>();
+            w.SourceLocations(&noContainer->sourceLocations, Frame(w, 5, "Main", "Program.cs"), orphan);
+            var noLine = w.New<sessionFile.AdvisorCallTrace>();
+            w.SourceLocations(&noLine->sourceLocations, (sessionFile.Line*)null, (sessionFile.Line*)null);
+            noLine->pid = 2;
+            using var file = Sessions.Open(w);
+            var first = new AdvisorCallTrace(Sessions.At(file, w, noContainer));
+            Assert.Equal("Orphan", first.LastMethodMetaData.Name);
+            Assert.Null(first.SourceFile);
+            var second = new AdvisorCallTrace(Sessions.At(file, w, noLine));
+            Assert.Null(second.LastMethodMetaData);
+            Assert.Null(second.SourceFile);
+            Assert.Equal(0, second.CalledFromLineNumber);
+        }
+
+        [Fact]
         public void EntryPointHasNoCallingLine()
         {
             using var w = new SessionFileWriter();

@@ -176,6 +176,19 @@ namespace ZenvaVel.Analysis.SessionFile.Tests
         }
 
         [Fact]
+        public void LineWithoutReportingBlockReadsZero()
+        {
+            using var w = new SessionFileWriter();
+            var p = w.New<sessionFile.LinePerformanceData>();
+            using var file = Sessions.Open(w);
+            var perf = new LinePerformanceData(Sessions.At(file, w, p));
+            Assert.False(perf.ContainsReportingData);
+            for (int k = 0; k < 5; k++)
+                for (int f = k == 4 ? 1 : 0; f < 4; f++) // a lock has no byte total
+                    Assert.Equal(0, Read(perf, Metrics[k] + Figures[f]));
+        }
+
+        [Fact]
         public void LineReadsItsRecord()
         {
             using var w = new SessionFileWriter();
