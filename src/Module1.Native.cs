@@ -50,7 +50,7 @@ internal unsafe partial class Module1
     /// Maps the file that OpenMappedFile opened: read-only for mode 4, read and write otherwise,
     /// the whole file, at dwAddress when given. Nonzero on success.
     /// </summary>
-    internal static int aeq(nmpersist.MemoryMappedFile* file, int mode, void* dwAddress)
+    internal static int MapFile(nmpersist.MemoryMappedFile* file, int mode, void* dwAddress)
     {
         // PAGE_READONLY and FILE_MAP_READ, or PAGE_READWRITE and FILE_MAP_WRITE.
         uint protect = mode == 4 ? 2u : 4u;
@@ -71,7 +71,7 @@ internal unsafe partial class Module1
     /// nothing.
     /// </summary>
     [return: MarshalAs(UnmanagedType.I1)]
-    internal static bool aep(nmpersist.MemoryMappedFile* file)
+    internal static bool CloseMappedFile(nmpersist.MemoryMappedFile* file)
     {
         if (file->view != null)
         {
@@ -92,7 +92,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Element index of an array of source locations: its base plus stride times index.</summary>
-    internal static sessionFile.SourceLocation* aer(nmpersist.cg* array, ulong index)
+    internal static sessionFile.SourceLocation* GetSourceLocation(nmpersist.cg* array, ulong index)
     {
         return (sessionFile.SourceLocation*)(array->elements.Ptr + (long)(array->stride * index));
     }
@@ -103,7 +103,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static long CalledFromLine(sessionFile.AdvisorCallTrace* trace)
     {
-        sessionFile.SourceLocation* caller = aer(&trace->sourceLocations, trace->sourceLocations.Count - 2ul);
+        sessionFile.SourceLocation* caller = GetSourceLocation(&trace->sourceLocations, trace->sourceLocations.Count - 2ul);
         return caller->Line == null ? 0L : caller->Line->sourceLine;
     }
 

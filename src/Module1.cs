@@ -835,7 +835,7 @@ internal unsafe partial class Module1
     internal static sessionFile.MethodMetaData* GetMethodMetaData(sessionFile.AdvisorCallTrace* trace)
     {
         ulong line = (ulong)(*(long*)((nint)trace + 16));
-        sessionFile.SourceLocation* location = aer((nmpersist.cg*)((nint)trace + 8), line - 1ul);
+        sessionFile.SourceLocation* location = GetSourceLocation((nmpersist.cg*)((nint)trace + 8), line - 1ul);
         long locationOffset = *(long*)location;
         nint locationTarget = locationOffset == 0L ? 0 : (int)locationOffset + (nint)location;
         nint methodSlot = locationTarget + 88;
@@ -1062,8 +1062,8 @@ internal unsafe partial class Module1
     /// <summary>
     /// Opens an existing file and wraps it in a 16-byte mapping record. Mode 4 opens it for reading
     /// only, and every other mode asks for both read and write access. It returns null if the open
-    /// fails or aeq returns 0. In either case the record is freed, and on the aeq failure aep runs
-    /// first.
+    /// fails or MapFile returns 0. In either case the record is freed, and on the MapFile failure
+    /// CloseMappedFile runs first.
     /// </summary>
     internal static nmpersist.MemoryMappedFile* OpenMappedFile(char* pPath, int mode, void* dwAddress)
     {
@@ -1115,11 +1115,11 @@ internal unsafe partial class Module1
             delete((void*)file);
             return null;
         }
-        if (aeq(file, mode, dwAddress) != 0)
+        if (MapFile(file, mode, dwAddress) != 0)
         {
             return file;
         }
-        aep(file);
+        CloseMappedFile(file);
         delete((void*)file);
         return null;
     }

@@ -6,7 +6,7 @@ public unsafe partial class NativeMethods
 	[return: MarshalAs(UnmanagedType.I1)]
     public static bool CloseMappedFile(void *mappedFile )
     {
-        return Module1.aep((nmpersist.MemoryMappedFile*)mappedFile);
+        return Module1.CloseMappedFile((nmpersist.MemoryMappedFile*)mappedFile);
     }
 
     public static sessionFile.MethodMetaData *LastMethodMetaData(void *callTrace )

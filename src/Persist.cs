@@ -74,7 +74,7 @@ namespace nmpersist
 
         public sessionFile.SourceLocation* GetItem(ulong index)
         {
-            fixed (cg* self = &this) return Module1.aer(self, index);
+            fixed (cg* self = &this) return Module1.GetSourceLocation(self, index);
         }
 
         public struct array_iterator { }
