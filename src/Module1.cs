@@ -644,17 +644,17 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Runs the detection once. ux is set before the checks, so later calls do nothing even if both
-    /// checks returned false.
+    /// Runs the detection once. detectionInitialized is set before the checks, so later calls do
+    /// nothing even if both checks returned false.
     /// </summary>
     internal static void InitializeDetection()
     {
-        if (!ux)
+        if (!detectionInitialized)
         {
-            ux = true;
+            detectionInitialized = true;
             if (ade() || adf())
             {
-                sl = true;
+                detected = true;
             }
         }
     }
@@ -666,11 +666,11 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// IsFeatureEnabled always returns false, so rr is always false after this.
+    /// IsFeatureEnabled always returns false, so featureEnabled is always false after this.
     /// </summary>
     internal static void InitializeFeatureFlag()
     {
-        rr = IsFeatureEnabled();
+        featureEnabled = IsFeatureEnabled();
     }
 
     /// <summary>
@@ -934,15 +934,15 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Builds the shared instance once. Bit 0 of qy is set before construction. If construction
-    /// throws, the finally clears the bit again, so the next call retries instead of returning a
-    /// null cached result.
+    /// Builds the shared instance once. Bit 0 of sharedDbGuard is set before construction. If
+    /// construction throws, the finally clears the bit again, so the next call retries instead of
+    /// returning a null cached result.
     /// </summary>
     internal static db* GetSharedDb()
     {
-        if ((qy & 1u) == 0u)
+        if ((sharedDbGuard & 1u) == 0u)
         {
-            qy |= 1u;
+            sharedDbGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -968,18 +968,18 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                tq = result;
+                sharedDb = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    qy &= 4294967294u;
+                    sharedDbGuard &= 4294967294u;
                 }
             }
         }
-        return tq;
+        return sharedDb;
     }
 
     /// <summary>
@@ -1013,13 +1013,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Same once-only pattern as GetSharedDb, with its guard in bit 0 of sc.
+    /// Same once-only pattern as GetSharedDb, with its guard in bit 0 of sharedDcGuard.
     /// </summary>
     internal static dc* GetSharedDc()
     {
-        if ((sc & 1u) == 0u)
+        if ((sharedDcGuard & 1u) == 0u)
         {
-            sc |= 1u;
+            sharedDcGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1045,18 +1045,18 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                sd = result;
+                sharedDc = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    sc &= 4294967294u;
+                    sharedDcGuard &= 4294967294u;
                 }
             }
         }
-        return sd;
+        return sharedDc;
     }
 
     /// <summary>
@@ -1351,13 +1351,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Same once-only pattern, with its guard in bit 0 of ry.
+    /// Same once-only pattern, with its guard in bit 0 of sharedFoGuard.
     /// </summary>
     internal static fo* GetSharedFo()
     {
-        if ((ry & 1u) == 0u)
+        if ((sharedFoGuard & 1u) == 0u)
         {
-            ry |= 1u;
+            sharedFoGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1383,18 +1383,18 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                se = result;
+                sharedFo = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    ry &= 4294967294u;
+                    sharedFoGuard &= 4294967294u;
                 }
             }
         }
-        return se;
+        return sharedFo;
     }
 
     internal static int GetFreeCount(sessionFile.fp* pool)
@@ -1551,9 +1551,9 @@ internal unsafe partial class Module1
     /// </summary>
     internal static hd* GetSharedHd()
     {
-        if ((wn & 1u) == 0u)
+        if ((sharedHdGuard & 1u) == 0u)
         {
-            wn |= 1u;
+            sharedHdGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1579,25 +1579,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                zc = result;
+                sharedHd = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    wn &= 4294967294u;
+                    sharedHdGuard &= 4294967294u;
                 }
             }
         }
-        return zc;
+        return sharedHd;
     }
 
     internal static he* GetSharedHe()
     {
-        if ((sz & 1u) == 0u)
+        if ((sharedHeGuard & 1u) == 0u)
         {
-            sz |= 1u;
+            sharedHeGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1623,25 +1623,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                rd = result;
+                sharedHe = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    sz &= 4294967294u;
+                    sharedHeGuard &= 4294967294u;
                 }
             }
         }
-        return rd;
+        return sharedHe;
     }
 
     internal static hf* GetSharedHf()
     {
-        if ((aag & 1u) == 0u)
+        if ((sharedHfGuard & 1u) == 0u)
         {
-            aag |= 1u;
+            sharedHfGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1667,25 +1667,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                uz = result;
+                sharedHf = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    aag &= 4294967294u;
+                    sharedHfGuard &= 4294967294u;
                 }
             }
         }
-        return uz;
+        return sharedHf;
     }
 
     internal static hg* GetSharedHg()
     {
-        if ((rn & 1u) == 0u)
+        if ((sharedHgGuard & 1u) == 0u)
         {
-            rn |= 1u;
+            sharedHgGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1711,25 +1711,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                wi = result;
+                sharedHg = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    rn &= 4294967294u;
+                    sharedHgGuard &= 4294967294u;
                 }
             }
         }
-        return wi;
+        return sharedHg;
     }
 
     internal static hh* GetSharedHh()
     {
-        if ((wh & 1u) == 0u)
+        if ((sharedHhGuard & 1u) == 0u)
         {
-            wh |= 1u;
+            sharedHhGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1755,25 +1755,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                ta = result;
+                sharedHh = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    wh &= 4294967294u;
+                    sharedHhGuard &= 4294967294u;
                 }
             }
         }
-        return ta;
+        return sharedHh;
     }
 
     internal static hi* GetSharedHi()
     {
-        if ((xc & 1u) == 0u)
+        if ((sharedHiGuard & 1u) == 0u)
         {
-            xc |= 1u;
+            sharedHiGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1799,25 +1799,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                tb = result;
+                sharedHi = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    xc &= 4294967294u;
+                    sharedHiGuard &= 4294967294u;
                 }
             }
         }
-        return tb;
+        return sharedHi;
     }
 
     internal static hj* GetSharedHj()
     {
-        if ((rk & 1u) == 0u)
+        if ((sharedHjGuard & 1u) == 0u)
         {
-            rk |= 1u;
+            sharedHjGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1843,25 +1843,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                wz = result;
+                sharedHj = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    rk &= 4294967294u;
+                    sharedHjGuard &= 4294967294u;
                 }
             }
         }
-        return wz;
+        return sharedHj;
     }
 
     internal static hk* GetSharedHk()
     {
-        if ((tv & 1u) == 0u)
+        if ((sharedHkGuard & 1u) == 0u)
         {
-            tv |= 1u;
+            sharedHkGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1887,25 +1887,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                ro = result;
+                sharedHk = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    tv &= 4294967294u;
+                    sharedHkGuard &= 4294967294u;
                 }
             }
         }
-        return ro;
+        return sharedHk;
     }
 
     internal static hl* GetSharedHl()
     {
-        if ((ue & 1u) == 0u)
+        if ((sharedHlGuard & 1u) == 0u)
         {
-            ue |= 1u;
+            sharedHlGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1931,25 +1931,25 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                vn = result;
+                sharedHl = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    ue &= 4294967294u;
+                    sharedHlGuard &= 4294967294u;
                 }
             }
         }
-        return vn;
+        return sharedHl;
     }
 
     internal static hm* GetSharedHm()
     {
-        if ((tt & 1u) == 0u)
+        if ((sharedHmGuard & 1u) == 0u)
         {
-            tt |= 1u;
+            sharedHmGuard |= 1u;
             bool initialized = false;
             try
             {
@@ -1975,18 +1975,18 @@ internal unsafe partial class Module1
                         delete((void*)memory);
                     }
                 }
-                aai = result;
+                sharedHm = result;
                 initialized = true;
             }
             finally
             {
                 if (!initialized)
                 {
-                    tt &= 4294967294u;
+                    sharedHmGuard &= 4294967294u;
                 }
             }
         }
-        return aai;
+        return sharedHm;
     }
 
     /// <summary>
@@ -3445,11 +3445,11 @@ internal unsafe partial class Module1
     internal static void OnDomainUnload(object source, EventArgs arguments)
     {
         // Runs only for an initialized module. Interlocked.Exchange makes the body run once even
-        // when the unload event fires more than once. The domain that brings abi to zero runs bbz,
-        // the final process-wide cleanup.
+        // when the unload event fires more than once. The domain that brings domainCount to zero
+        // runs bbz, the final process-wide cleanup.
         if (moduleInitialized != 0 && Interlocked.Exchange(ref unloadStarted, 1) == 0)
         {
-            bool lastDomain = Interlocked.Decrement(ref abi) == 0;
+            bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
             _app_exit_callback();
             if (lastDomain)
             {
@@ -3468,7 +3468,7 @@ internal unsafe partial class Module1
     {
         try
         {
-            bool lastDomain = Interlocked.Decrement(ref abi) == 0;
+            bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
             InvokeAppExitCallback();
             if (lastDomain)
             {
@@ -3503,7 +3503,7 @@ internal unsafe partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref abi);
+                Interlocked.Increment(ref domainCount);
                 domainCounted = true;
             }
             bbw(support);
@@ -3678,9 +3678,9 @@ internal unsafe partial class Module1
         if (EnsureLock())
         {
             var memory = Marshal.AllocHGlobal(128);
-            abt = (delegate*<void>*)_encode_pointer(memory.ToPointer());
-            abu = abt;
-            abs = 32u;
+            __onexitbegin_m = (delegate*<void>*)_encode_pointer(memory.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;
