@@ -57,7 +57,7 @@ namespace ZenvaVel.Analysis.SessionFile
             get 
             {
                 sessionFile.AllocationData* ad = (sessionFile.AllocationData*)(cm->allocData.Ptr);
-                if ((long)ad == 0)
+                if (ad == null)
                     return null;
 
                 return new AllocationData(ad);

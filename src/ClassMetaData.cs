@@ -26,25 +26,22 @@ namespace ZenvaVel.Analysis.SessionFile
         /// </summary>
         public unsafe string ClassName { get { return new string((char*)(cmd->className.String)); } }
         public unsafe string Namespace { get { return new string((char*)(cmd->namespace_.String)); } }
-        /// <summary>
-        /// The extra cast repeats the field's own type and changes nothing.
-        /// </summary>
-        public unsafe ulong numReferenceField { get { return ((sessionFile.ClassMetaData*)cmd)->numReferenceField; } }
-        public unsafe long InstanceSize { get { return ((sessionFile.ClassMetaData*)cmd)->instanceSize; } }
-        public unsafe long Color { get { return (long)cmd->color; } }
+        public unsafe ulong numReferenceField { get { return cmd->numReferenceField; } }
+        public unsafe long InstanceSize { get { return cmd->instanceSize; } }
+        public unsafe long Color { get { return cmd->color; } }
 
         // new for heap profiling
-        public unsafe long SumOfUserInstanceBytes { get { return (long)cmd->sumOfUserInstanceBytes; } }
-        public unsafe long NumUserInstances { get { return (long)cmd->numUserInstances; } }
-        public unsafe long SumOfSystemInstanceBytes { get { return (long)cmd->sumOfSystemInstanceBytes; } }
-        public unsafe long NumSystemInstances { get { return (long)cmd->numSystemInstances; } }
-        public unsafe long UserPrivateBytes { get { return (long)cmd->userPrivateBytes; } }
-        public unsafe long SystemPrivateBytes { get { return (long)cmd->systemPrivateBytes; } }
-        public unsafe long LeakedBytes { get { return (long)cmd->leakedBytes; } }
-        public unsafe long LeakedCount { get { return (long)cmd->leakedCount; } }
-        public unsafe long Num_leak_referrers { get { return (long)cmd->num_leak_referrers; } }
-        public unsafe long Num_leak_allocation_traces { get { return (long)cmd->num_leak_allocation_traces; } }
-        public unsafe long Num_alive_allocation_traces { get { return (long)cmd->num_alive_allocation_traces; } }
+        public unsafe long SumOfUserInstanceBytes { get { return cmd->sumOfUserInstanceBytes; } }
+        public unsafe long NumUserInstances { get { return cmd->numUserInstances; } }
+        public unsafe long SumOfSystemInstanceBytes { get { return cmd->sumOfSystemInstanceBytes; } }
+        public unsafe long NumSystemInstances { get { return cmd->numSystemInstances; } }
+        public unsafe long UserPrivateBytes { get { return cmd->userPrivateBytes; } }
+        public unsafe long SystemPrivateBytes { get { return cmd->systemPrivateBytes; } }
+        public unsafe long LeakedBytes { get { return cmd->leakedBytes; } }
+        public unsafe long LeakedCount { get { return cmd->leakedCount; } }
+        public unsafe long Num_leak_referrers { get { return cmd->num_leak_referrers; } }
+        public unsafe long Num_leak_allocation_traces { get { return cmd->num_leak_allocation_traces; } }
+        public unsafe long Num_alive_allocation_traces { get { return cmd->num_alive_allocation_traces; } }
     }
 
 }

@@ -125,11 +125,9 @@ namespace ZenvaVel.Analysis.SessionFile
         {
             get
             {
-                sessionFile.Instance* temp = inst;
-
                 // The union field is read as a string here, and its IsNull decides whether any
                 // ToString text exists.
-                if (!((nmpersist.String*)&(temp->u.String))->IsNull)
+                if (!inst->u.String.IsNull)
                 {
                     string ToStringBalancedStr;
 
@@ -138,15 +136,14 @@ namespace ZenvaVel.Analysis.SessionFile
                     if ((inst->flags & (uint)sessionFile.InstanceFlags.SystemType_Meta) ==
                             (uint)sessionFile.InstanceFlags.SystemType_Meta)
                     {
-                        char* datatemp = (char*)temp->u.String;
+                        char* datatemp = (char*)inst->u.String;
                         ToStringBalancedStr = new string(datatemp);
                     }
                     else
                     {
-                        char* tempstr = (char*)temp->u.String;
-                        long instcolorval = (long)inst->color;
+                        char* tempstr = (char*)inst->u.String;
                         // The result looks like "Foo#17:text", where 17 is the color value.
-                        ToStringBalancedStr = this.ClassName + "#" + instcolorval.ToString() + ":" + new string(tempstr);
+                        ToStringBalancedStr = this.ClassName + "#" + inst->color.ToString() + ":" + new string(tempstr);
                     } // end else (handling for cases that don't start with ClassName
                     
                     return ToStringBalancedStr;
@@ -154,9 +151,8 @@ namespace ZenvaVel.Analysis.SessionFile
                 else
                 {
                     // nope, this object did not return anything from ToString, so use its color value and class name.
-                    long iclr = (long)inst->color;
                     // With no stored text the result looks like "Foo#17".
-                    return ClassName + "#" + iclr.ToString();
+                    return ClassName + "#" + inst->color.ToString();
                 }
                  
             }
@@ -177,7 +173,7 @@ namespace ZenvaVel.Analysis.SessionFile
         public unsafe string JToString { get { return new string((char*)inst->toString.String); } }
         public unsafe long Size { get { return inst->size; } }
         public unsafe long PrivateReferencesSize { get { return inst->private_reference_size; } }
-        public unsafe long Color { get { return (long)inst->color; } }
+        public unsafe long Color { get { return inst->color; } }
 
         /// <summary>
         /// Each flag property checks that every bit of its mask is set, not just any one bit.

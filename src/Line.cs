@@ -22,12 +22,12 @@ namespace ZenvaVel.Analysis.SessionFile
         }
 
         public unsafe uint LineNumber { get { return (uint)wrappedLine->sourceLine; } }
-        public unsafe long ExecutionCount { get { return (long)wrappedLine->executionCount; } }
+        public unsafe long ExecutionCount { get { return wrappedLine->executionCount; } }
         /// <summary>
         /// Adds back the counts taken away by clears. For example 40 executions plus 60 cleared
         /// gives 100.
         /// </summary>
-        public unsafe long ExecutionCountIgnoringClears { get { return ExecutionCount + (long)wrappedLine->cumulativeClears; } }
+        public unsafe long ExecutionCountIgnoringClears { get { return ExecutionCount + wrappedLine->cumulativeClears; } }
         /// <summary>
         /// Cuts the method pointer down to int, so this id can differ from Method.Id, which keeps
         /// all 64 bits.
@@ -47,7 +47,7 @@ namespace ZenvaVel.Analysis.SessionFile
             }
         }
 
-        public unsafe int ChildMethodCount { get { return (int)wrappedLine->numChildMethod; } }
+        public unsafe int ChildMethodCount { get { return wrappedLine->numChildMethod; } }
 
         /// <summary>
         /// Returns null when the line has no allocation data.
@@ -58,7 +58,7 @@ namespace ZenvaVel.Analysis.SessionFile
             {
                 sessionFile.AllocationData* ad = (sessionFile.AllocationData*)(wrappedLine->allocData.Ptr);
                 
-                if ((long)ad == 0)
+                if (ad == null)
                     return null;
 
                return new AllocationData(ad);

@@ -52,8 +52,7 @@ public unsafe class MethodMetaData : ManagedWrapper
         {            
             get
             {
-                AllocationData allocData = (mmd->MethodAllocationData == null ? null : new AllocationData(mmd->MethodAllocationData));
-                return allocData;
+                return mmd->MethodAllocationData == null ? null : new AllocationData(mmd->MethodAllocationData);
             }
         }
 
@@ -61,8 +60,7 @@ public unsafe class MethodMetaData : ManagedWrapper
         {
             get
             {
-                AllocationData allocData = (mmd->MethodAllocationDataWithChildren == null ? null : new AllocationData(mmd->MethodAllocationDataWithChildren));
-                return allocData;
+                return mmd->MethodAllocationDataWithChildren == null ? null : new AllocationData(mmd->MethodAllocationDataWithChildren);
             }
         }
 

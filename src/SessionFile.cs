@@ -126,12 +126,12 @@ namespace ZenvaVel.Analysis.SessionFile
         public long StartTime
         {
             // Raw seconds since 1970 as stored; the Utc variants convert them.
-            get { return (long)s->StartTime; }
+            get { return s->StartTime; }
         }
 
         public long EndTime
         {
-            get { return (long)s->EndTime; }
+            get { return s->EndTime; }
         }
 
         public DateTime StartTimeUtc
