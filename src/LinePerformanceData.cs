@@ -44,10 +44,10 @@ namespace ZenvaVel.Analysis.SessionFile
 				// The field at +32 is stored relative to its own address, not to mpd. For example,
 				// a stored 96 puts the block at mpd + 32 + 96 = mpd + 128.
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
+				long offset = *((long*) reportingData);
 				// The offset is narrowed to int before it is added, so only offsets that fit in 32
 				// bits resolve to the intended address.
-				return num != 0L && reportingData + (int) num != null;
+				return offset != 0L && reportingData + (int) offset != null;
 			}
 		}
 
@@ -58,8 +58,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				long num = *((long*) ((byte*) mpd + 16));
-				return num;
+				return *((long*) ((byte*) mpd + 16));
 			}
 		}
 
@@ -67,8 +66,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				long num = *((long*) ((byte*) mpd + 8));
-				return num;
+				return *((long*) ((byte*) mpd + 8));
 			}
 		}
 
@@ -80,8 +78,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				long num = *((long*) ((byte*) mpd + 24));
-				return num;
+				return *((long*) ((byte*) mpd + 24));
 			}
 		}
 
@@ -96,22 +93,22 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
+				long offset = *((long*) reportingData);
 				// The block address uses the same self-relative rule as ContainsReportingData,
 				// with the zero offset mapped to null.
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				// Slot +8 of the reporting block is the disk read metric.
 				byte* slot = metrics + 8;
 				// Each slot also holds an offset relative to the slot itself. For example, slot at
 				// address S holding 48 points to an IOMetric at S + 48. Without a block there is no
 				// slot to read, and the metric counts as not recorded.
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
 				// A zero slot offset means this metric was not recorded, and the property then
 				// returns 0 instead of reading through it.
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -128,15 +125,15 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				// Slot +16 is the disk write metric.
 				byte* slot = metrics + 16;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -152,14 +149,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 8;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -176,14 +173,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 16;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -199,14 +196,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 8;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -223,14 +220,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 16;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -246,14 +243,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 8;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -270,14 +267,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 16;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -293,15 +290,15 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				// Slot +24 is the network read metric.
 				byte* slot = metrics + 24;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -317,15 +314,15 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				// Slot +32 is the network write metric.
 				byte* slot = metrics + 32;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -341,14 +338,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 24;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -364,14 +361,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 32;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -387,14 +384,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 24;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -410,14 +407,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 32;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -433,14 +430,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 24;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -456,14 +453,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 32;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -483,15 +480,15 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				// Slot +40 is the lock metric.
 				byte* slot = metrics + 40;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -507,14 +504,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 40;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)
@@ -530,14 +527,14 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				byte* reportingData = (byte*) mpd + 32;
-				long num = *((long*) reportingData);
-				byte* metrics = num == 0L ? (byte*) null : reportingData + (int) num;
+				long offset = *((long*) reportingData);
+				byte* metrics = offset == 0L ? (byte*) null : reportingData + (int) offset;
 				byte* slot = metrics + 40;
-				long num2 = metrics == null ? 0L : *((long*) slot);
+				long slotOffset = metrics == null ? 0L : *((long*) slot);
 				sessionFile.IOMetric* io_Metric = null;
-				if (num2 != 0L)
+				if (slotOffset != 0L)
 				{
-					io_Metric = (sessionFile.IOMetric*) (slot + (int) num2);
+					io_Metric = (sessionFile.IOMetric*) (slot + (int) slotOffset);
 				}
 				long result = 0L;
 				if (io_Metric != null)

@@ -38,8 +38,7 @@ namespace ZenvaVel.Analysis.SessionFile
 			{
 				// Exclusive elapsed cycles sit at +56, and the inclusive figure sits at +104.
 				// Swapping the two offsets would silently exchange the two meanings.
-				long num = *((long*) ((byte*) this.mpd + 56));
-				return num;
+				return *((long*) ((byte*) this.mpd + 56));
 			}
 		}
 
@@ -47,8 +46,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				long num = *((long*) ((byte*) this.mpd + 104));
-				return num;
+				return *((long*) ((byte*) this.mpd + 104));
 			}
 		}
 
@@ -57,8 +55,7 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				// Exclusive CPU cycles sit at +8, and the inclusive figure sits at +40.
-				long num = *((long*) ((byte*) this.mpd + 8));
-				return num;
+				return *((long*) ((byte*) this.mpd + 8));
 			}
 		}
 
@@ -66,8 +63,7 @@ namespace ZenvaVel.Analysis.SessionFile
 		{
 			get
 			{
-				long num = *((long*) ((byte*) this.mpd + 40));
-				return num;
+				return *((long*) ((byte*) this.mpd + 40));
 			}
 		}
 
@@ -83,11 +79,11 @@ namespace ZenvaVel.Analysis.SessionFile
 				// The stored value is relative to the field's own address. For example, 64 places
 				// the block at mpd + 112 + 64 = mpd + 176.
 				byte* reportingData = (byte*) this.mpd + 112;
-				long num = *((long*) reportingData);
+				long offset = *((long*) reportingData);
 				bool result;
 				// The offset is narrowed to int before it is added, so only offsets that fit in 32
 				// bits resolve to the intended address.
-				if (num != 0L && reportingData + (int) num != null)
+				if (offset != 0L && reportingData + (int) offset != null)
 				{
 					result = true;
 				}
