@@ -96,9 +96,10 @@ namespace ZenvaVel.Analysis.SessionFile
 		}
 
 		/// <summary>
-		/// Metric indices passed to Module1.GetPrimaryMetric and GetSecondaryMetric: 0 disk read, 1 disk write, 2 network read, 3
-		/// network write, 4 lock. These follow the same order as the slots of a line reporting
-		/// block. Changing an index changes which counter every dependent property reports.
+		/// Metric indices passed to Module1.GetPrimaryMetric and GetSecondaryMetric: 0 disk read,
+		/// 1 disk write, 2 network read, 3 network write, 4 lock. These follow the same order as
+		/// the slots of a line reporting block. Changing an index changes which counter every
+		/// dependent property reports.
 		/// </summary>
 		public unsafe long DIOReadTotalBytes
 		{
@@ -107,11 +108,10 @@ namespace ZenvaVel.Analysis.SessionFile
 				// GetPrimaryMetric returns the exclusive figures, and a null result means the metric
 				// was not recorded.
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
 				// A missing metric reads as 0, so callers cannot tell "not recorded" from
 				// "recorded as zero".
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -133,9 +133,8 @@ namespace ZenvaVel.Analysis.SessionFile
 				// return null even when the exclusive metric exists, and then the property reports
 				// 0.
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -153,9 +152,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			{
 				// Index 1 selects the disk write metric.
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -172,9 +170,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -191,9 +188,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -211,9 +207,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -230,9 +225,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -249,9 +243,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -268,9 +261,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -288,9 +280,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -307,9 +298,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -326,9 +316,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -345,9 +334,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -365,9 +353,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 0);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -384,9 +371,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -403,9 +389,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 1);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -423,9 +408,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			{
 				// Index 2 selects the network read metric.
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -442,9 +426,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -462,9 +445,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			{
 				// Index 3 selects the network write metric.
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -481,9 +463,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -500,9 +481,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -519,9 +499,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -538,9 +517,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -557,9 +535,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -576,9 +553,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -595,9 +571,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -614,9 +589,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -633,9 +607,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -652,9 +625,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -671,9 +643,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 2);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -690,9 +661,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -709,9 +679,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 3);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -732,9 +701,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			{
 				// Index 4 selects the lock metric.
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 4);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -751,9 +719,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 4);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -770,9 +737,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 4);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -789,9 +755,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 4);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -808,9 +773,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetPrimaryMetric(this.mpd, 4);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -827,9 +791,8 @@ namespace ZenvaVel.Analysis.SessionFile
 			get
 			{
 				sessionFile.IOMetric* io_Metric = Module1.GetSecondaryMetric(this.mpd, 4);
-				bool flag = io_Metric == null;
 				long result;
-				if (flag)
+				if (io_Metric == null)
 				{
 					result = 0L;
 				}
@@ -848,9 +811,8 @@ namespace ZenvaVel.Analysis.SessionFile
 		/// </summary>
 		public unsafe static long getTotalBytes(sessionFile.IOMetric* m)
 		{
-			bool flag = m == null;
 			long result;
-			if (flag)
+			if (m == null)
 			{
 				result = 0L;
 			}
@@ -863,9 +825,8 @@ namespace ZenvaVel.Analysis.SessionFile
 
 		public unsafe static long getElapsedClockTime(sessionFile.IOMetric* m)
 		{
-			bool flag = m == null;
 			long result;
-			if (flag)
+			if (m == null)
 			{
 				result = 0L;
 			}
@@ -878,9 +839,8 @@ namespace ZenvaVel.Analysis.SessionFile
 
 		public unsafe static long getOperationCount(sessionFile.IOMetric* m)
 		{
-			bool flag = m == null;
 			long result;
-			if (flag)
+			if (m == null)
 			{
 				result = 0L;
 			}
@@ -893,9 +853,8 @@ namespace ZenvaVel.Analysis.SessionFile
 
 		public unsafe static long getErrorCount(sessionFile.IOMetric* m)
 		{
-			bool flag = m == null;
 			long result;
-			if (flag)
+			if (m == null)
 			{
 				result = 0L;
 			}
