@@ -5,6 +5,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
+using ContainerType = ZenvaVel.Analysis.SessionFile.MethodContainer.ContainerType;
 
 internal unsafe partial class Module1
 {
@@ -846,7 +847,7 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Walks from the machine to its first child container. A process is returned only when that
-    /// container's type tag is 7, otherwise null.
+    /// container's type tag is Process, otherwise null.
     /// </summary>
     internal static sessionFile.Process* GetProcess(sessionFile.SessionFile* file)
     {
@@ -859,8 +860,7 @@ internal unsafe partial class Module1
         nint containerSlot = list + 8;
         long containerOffset = *(long*)containerSlot;
         nint container = containerOffset == 0L ? 0 : (int)containerOffset + containerSlot;
-        // Tag 7 marks a process container, the same way tag 8 marks a machine in GetMachine.
-        if (*(int*)(container + 8) == 7)
+        if (*(int*)(container + 8) == (int)ContainerType.Process)
         {
             nint processSlot = container + 16;
             long processOffset = *(long*)processSlot;
@@ -873,7 +873,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Files whose version field at offset 24 is below 25 embed the root record at offset 96. Newer
     /// files store a self-relative offset there instead, so both layouts are read. The container's
-    /// type tag at +8 must be 8 for a machine, or null is returned.
+    /// type tag at +8 must be Machine, or null is returned.
     /// </summary>
     internal static sessionFile.Machine* GetMachine(sessionFile.SessionFile* file)
     {
@@ -892,7 +892,7 @@ internal unsafe partial class Module1
         nint containerSlot = list + 8;
         long containerOffset = *(long*)containerSlot;
         nint container = containerOffset == 0L ? 0 : (int)containerOffset + containerSlot;
-        if (*(int*)(container + 8) == 8)
+        if (*(int*)(container + 8) == (int)ContainerType.Machine)
         {
             nint machineSlot = container + 16;
             long machineOffset = *(long*)machineSlot;

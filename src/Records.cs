@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using nmpersist;
+using Reason = ZenvaVel.Analysis.SessionFile.InvalidSessionFileExceptionInternal.ValidationFailureReason;
 
 // The records of a session file, read in place in the mapped file (shared/LAYOUT.md). A member
 // that gives a record or a string resolves a persisted pointer, and gives null for none.
@@ -70,16 +71,16 @@ namespace sessionFile
 
         /// <summary>
         /// Checks the header in the order of ValidationFailureReason and returns the first that
-        /// fails (1 magic, 2 byte order, 3 revision, 4 encoding, 5 version), or 0.
+        /// fails, or Okay.
         /// </summary>
         public int Validate()
         {
-            if (magic != MagicValue) return 1;
-            if (byteOrder != ByteOrderMark) return 2;
-            if (Revision != CurrentRevision) return 3;
-            if (encoding != Utf16Encoding) return 4;
-            if (Version < 1 || Version > CurrentVersion) return 5;
-            return 0;
+            if (magic != MagicValue) return (int)Reason.BadMagic;
+            if (byteOrder != ByteOrderMark) return (int)Reason.BadEndian;
+            if (Revision != CurrentRevision) return (int)Reason.BadRevision;
+            if (encoding != Utf16Encoding) return (int)Reason.BadEncoding;
+            if (Version < 1 || Version > CurrentVersion) return (int)Reason.BadVersion;
+            return (int)Reason.Okay;
         }
     }
 

@@ -247,10 +247,11 @@ namespace ZenvaVel.Analysis.SessionFile {
                 mmf = Module1.OpenMappedFile(p, 4, null);
             }
             if (mmf == null)
-                throw new InvalidSessionFileExceptionInternal("Session file not found: " + path, true, 0);
+                throw new InvalidSessionFileExceptionInternal("Session file not found: " + path, true,
+                    (int)InvalidSessionFileExceptionInternal.ValidationFailureReason.Okay);
             sessionFile.SessionFile* header = (sessionFile.SessionFile*)mmf->view;
             int reason = header->Validate();
-            if (reason != 0)
+            if (reason != (int)InvalidSessionFileExceptionInternal.ValidationFailureReason.Okay)
             {
                 Close();
                 throw new InvalidSessionFileExceptionInternal("Not a valid session file: " + path, false, reason);

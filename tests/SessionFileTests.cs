@@ -151,7 +151,7 @@ namespace ZenvaVel.Analysis.SessionFile.Tests
         public void FirstChildThatIsNotAMachineGivesNoMachine()
         {
             using var w = new SessionFileWriter();
-            w.MachineContainer->Type = 7;
+            w.MachineContainer->Type = (int)MethodContainer.ContainerType.Process;
             using var file = Sessions.Open(w);
             Assert.Equal(0, file.SessionFileManagedWrapperInstance.PrimaryMachine.Id);
         }

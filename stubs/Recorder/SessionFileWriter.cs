@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using nmpersist;
 using sessionFile;
+using ContainerType = ZenvaVel.Analysis.SessionFile.MethodContainer.ContainerType;
 
 namespace SessionRecorder
 {
@@ -49,13 +50,13 @@ namespace SessionRecorder
                 Root = New<sessionFile.MethodContainer>();
                 Header->root = Offset(Root);
             }
-            Root->Type = 9;
-            MachineContainer = AddChild(Root, 8);
+            Root->Type = (int)ContainerType.Session;
+            MachineContainer = AddChild(Root, (int)ContainerType.Machine);
             Machine = New<sessionFile.Machine>();
             Link(&MachineContainer->record, Machine);
             Link(&Machine->container, MachineContainer);
             Link(&Machine->miOffset, New<ModuleInfo>());
-            ProcessContainer = AddChild(MachineContainer, 7);
+            ProcessContainer = AddChild(MachineContainer, (int)ContainerType.Process);
             Process = New<sessionFile.Process>();
             Link(&ProcessContainer->record, Process);
             Link(&Process->miOffset, New<ModuleInfo>());
