@@ -1,5 +1,5 @@
 // Types that Module1 only points at or passes along: the C++ runtime's and the module's own
-// plumbing, which no job reads. Declarations only.
+// plumbing, which reading a session file never touches. Declarations only.
 
 namespace std
 {

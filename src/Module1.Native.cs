@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The other half of Module1: the static state the module's start-up, pools and locks keep, and
-/// the functions the session file's jobs reach (mapping, call traces, leak and live data).
+/// the functions that reading a session file reaches (mapping, call traces, leak and live data).
 /// </summary>
 internal unsafe partial class Module1
 {

@@ -2,8 +2,8 @@ using System.Runtime.InteropServices;
 using nmpersist;
 using Reason = ZenvaVel.Analysis.SessionFile.InvalidSessionFileExceptionInternal.ValidationFailureReason;
 
-// The records of a session file, read in place in the mapped file (shared/LAYOUT.md). A member
-// that gives a record or a string resolves a persisted pointer, and gives null for none.
+// The records of a session file, read in place in the mapped file. A member that gives a record or
+// a string resolves a persisted pointer, and gives null for none.
 namespace sessionFile
 {
     [StructLayout(LayoutKind.Explicit)]
