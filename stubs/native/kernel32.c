@@ -1,6 +1,6 @@
 /* Stand-in for the few Windows kernel32 functions that mapping a session file calls
- * (Module1.OpenMappedFile, aeq, aep), written over POSIX open and mmap. Handles are file
- * descriptors; INVALID_HANDLE_VALUE is -1 and a failed mapping is NULL, as on Windows. */
+ * (Module1.OpenMappedFile, MapFile, CloseMappedFile), written over POSIX open and mmap. Handles
+ * are file descriptors; INVALID_HANDLE_VALUE is -1 and a failed mapping is NULL, as on Windows. */
 #define _GNU_SOURCE
 #include <fcntl.h>
 #include <stdint.h>
