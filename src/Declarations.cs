@@ -5,8 +5,6 @@ namespace std
 {
     internal struct _Aux_cont { }
     internal struct af { }
-    internal struct ce { }
-    internal struct cf { }
     internal struct ci { }
     internal struct eq { }
     internal struct er { }
@@ -98,6 +96,8 @@ namespace std
     internal struct mq { }
     internal struct mu { }
     internal struct runtime_error { }
+    internal struct @string { }
+    internal struct wstring { }
     internal struct x { }
     internal struct y { }
     internal struct gr { internal struct _Node { } }

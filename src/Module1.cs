@@ -47,63 +47,63 @@ internal unsafe partial class Module1
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.ce* NarrowStringConstruct(std.ce* self);
+    public static extern std.@string* NarrowStringConstruct(std.@string* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.ce* NarrowStringConstruct(std.ce* self, sbyte* text);
+    public static extern std.@string* NarrowStringConstruct(std.@string* self, sbyte* text);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.ce* NarrowStringConstruct(std.ce* self, std.ce* other);
+    public static extern std.@string* NarrowStringConstruct(std.@string* self, std.@string* other);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void NarrowStringDestroy(std.ce* self);
+    public static extern void NarrowStringDestroy(std.@string* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.ce* NarrowStringAssign(std.ce* self, sbyte* text);
+    public static extern std.@string* NarrowStringAssign(std.@string* self, sbyte* text);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern sbyte* NarrowStringCStr(std.ce* self);
+    public static extern sbyte* NarrowStringCStr(std.@string* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringConstruct(std.cf* self);
+    public static extern std.wstring* WideStringConstruct(std.wstring* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringConstruct(std.cf* self, char* text);
+    public static extern std.wstring* WideStringConstruct(std.wstring* self, char* text);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern void WideStringDestroy(std.cf* self);
+    public static extern void WideStringDestroy(std.wstring* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringCopy(std.cf* self, std.cf* other);
+    public static extern std.wstring* WideStringCopy(std.wstring* self, std.wstring* other);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringAssign(std.cf* self, char* text);
+    public static extern std.wstring* WideStringAssign(std.wstring* self, char* text);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern char* WideStringCStr(std.cf* self);
+    public static extern char* WideStringCStr(std.wstring* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern uint WideStringLength(std.cf* self);
+    public static extern uint WideStringLength(std.wstring* self);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern uint WideStringFind(std.cf* self, char* text, uint offset);
+    public static extern uint WideStringFind(std.wstring* self, char* text, uint offset);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringSubstring(std.cf* self, std.cf* result, uint offset, uint count);
+    public static extern std.wstring* WideStringSubstring(std.wstring* self, std.wstring* result, uint offset, uint count);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
@@ -271,11 +271,11 @@ internal unsafe partial class Module1
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringConcat(std.cf* result, std.cf* left, char* right);
+    public static extern std.wstring* WideStringConcat(std.wstring* result, std.wstring* left, char* right);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* WideStringConcat(std.cf* result, std.cf* left, std.cf* right);
+    public static extern std.wstring* WideStringConcat(std.wstring* result, std.wstring* left, std.wstring* right);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
@@ -371,7 +371,7 @@ internal unsafe partial class Module1
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern std.cf* act(std.cf* self, uint position, uint length, char* text);
+    public static extern std.wstring* act(std.wstring* self, uint position, uint length, char* text);
 
     [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
@@ -513,15 +513,15 @@ internal unsafe partial class Module1
     /// </summary>
     internal static sbyte* LogicErrorWhat(std.logic_error* error)
     {
-        return NarrowStringCStr((std.ce*)((nint)error + 12));
+        return NarrowStringCStr((std.@string*)((nint)error + 12));
     }
 
     internal static sbyte* RuntimeErrorWhat(std.runtime_error* error)
     {
-        return NarrowStringCStr((std.ce*)((nint)error + 12));
+        return NarrowStringCStr((std.@string*)((nint)error + 12));
     }
 
-    internal static uint ReplaceAll(std.cf* s, char* pFind, char* pWith)
+    internal static uint ReplaceAll(std.wstring* s, char* pFind, char* pWith)
     {
         if (pFind == null)
         {
